@@ -1,0 +1,41 @@
+using BepInEx;
+using HarmonyLib;
+using System;
+using batpro;
+using BlacksmithTools;
+using UnityEngine;
+using static ChaosArmor.Utils;
+
+namespace ChaosArmor
+{
+    public class ButchersNails : MonoBehaviour
+    {
+        private Humanoid wearer;
+
+        public void Start()
+        {
+            wearer = transform.root?.gameObject?.GetComponent<Player>();
+            if (wearer != null)
+            {
+                wearer.m_onDamaged += OnDamaged;
+            }
+        }
+
+        public void OnDisable()
+        {
+            if (wearer != null)
+                wearer.m_onDamaged -= OnDamaged;
+            wearer = null;
+        }
+
+        public void OnDamaged(float dmg, Character idfkLol)
+        {
+            var maxHealth = wearer.GetMaxHealth();
+
+            if (dmg > Math.Min(50f, maxHealth / 2f))
+                wearer.AddStamina(40f);
+            else if (dmg >= 5f)
+                wearer.AddStamina(15f);
+        }
+    }
+}
