@@ -1,10 +1,7 @@
 using BepInEx;
 using HarmonyLib;
 using System;
-using batpro;
-using BlacksmithTools;
 using UnityEngine;
-using static ChaosArmor.Utils;
 
 namespace ChaosArmor
 {

@@ -1,8 +1,9 @@
+using System.Collections.Generic;
 using BepInEx;
 using BepInEx.Configuration;
+using HarmonyLib;
 using Jotunn.Configs;
 using Jotunn.Entities;
-using Jotunn.Extensions;
 using Jotunn.Managers;
 using Jotunn.Utils;
 using UnityEngine;
@@ -13,7 +14,7 @@ namespace ChaosArmor
     [BepInDependency(Jotunn.Main.ModGuid, BepInDependency.DependencyFlags.HardDependency)]
     [BepInDependency("GoldenJude_BlacksmithTools", BepInDependency.DependencyFlags.HardDependency)]
     [NetworkCompatibility(CompatibilityLevel.OnlySyncWhenInstalled, VersionStrictness.Major)]
-    public class Main : BaseUnityPlugin
+    public class RalteVexChaosArmor : BaseUnityPlugin
     {
         /// <summary>
         /// Changing this changes the BepInEx config file name and breaks any plugin that depends on
@@ -22,6 +23,16 @@ namespace ChaosArmor
         private const string PluginGUID = "RalteVex4902761.ChaosArmor";
         private const string PluginName = "ChaosArmor";
         private const string PluginVersion = "2.2.4";
+
+        /// <summary>
+        /// Chest tiers for PoiseBois, as VisEquipment's chest hash. This version ships one chest,
+        /// the Flametal top tier; the tiers it does not ship are -1, the value for "no item".
+        /// </summary>
+        public static readonly int T1Hash = -1, T2Hash = -1, T3Hash = -1, T4Hash = -1, T5UHash = -1;
+        public static readonly int T5Hash = "ChaosPlateArmorBody".GetStableHashCode();
+        public static readonly HashSet<int> clankyPrefabNames = new() { T5Hash, "ChaosPlateLegs".GetStableHashCode() };
+        public static bool DoTheRoar = true;
+        private static GameObject? shieldFx;
 
         public AssetBundle assetBundle;
         /// <summary>
@@ -75,7 +86,9 @@ namespace ChaosArmor
             SetupConfig();
             // This loads the bundle embedded in this assembly. The prefab names used by the Add
             // methods must exist in it, or LoadAsset returns null.
-            assetBundle = AssetUtils.LoadAssetBundleFromResources("chaosarmor", typeof(Main).Assembly);
+            assetBundle = AssetUtils.LoadAssetBundleFromResources("chaosarmor", typeof(RalteVexChaosArmor).Assembly);
+            AddPassiveAssets();
+            new Harmony(PluginGUID).PatchAll(typeof(RalteVexChaosArmor).Assembly);
             StatusEffectChest();
             StatusEffectHelmet();
             StatusEffectLegs();
@@ -87,6 +100,23 @@ namespace ChaosArmor
             // This Jotunn hook reorders the bones of equipped items so the armour meshes follow
             // the player skeleton. It runs after the items are registered.
             BoneReorder.ApplyOnEquipmentChanged();
+        }
+        private void AddPassiveAssets()
+        {
+            Clanka.prefabStep = assetBundle.LoadAsset<GameObject>("sfx_chaos_step");
+            Clanka.prefabRun = assetBundle.LoadAsset<GameObject>("sfx_chaos_run");
+            Clanka.prefabJump = assetBundle.LoadAsset<GameObject>("sfx_chaos_jump");
+            Clanka.prefabDodge = assetBundle.LoadAsset<GameObject>("sfx_chaos_dodge");
+            Clanka.prefabLand = assetBundle.LoadAsset<GameObject>("sfx_chaos_land");
+            Clanka.prefabBootStep = assetBundle.LoadAsset<GameObject>("sfx_chaos_bootstep");
+            Clanka.prefabBootRun = assetBundle.LoadAsset<GameObject>("sfx_chaos_bootrun");
+            Clanka.jumpData = new EffectList.EffectData { m_prefab = Clanka.prefabJump };
+            Clanka.dodgeData = new EffectList.EffectData { m_prefab = Clanka.prefabDodge };
+            shieldFx = assetBundle.LoadAsset<GameObject>("vfx_chaos_shield");
+        }
+        public static void AttachShieldFx(SE_Shield shield)
+        {
+            shield.m_startEffects.m_effectPrefabs = new[] { new EffectList.EffectData { m_prefab = shieldFx } };
         }
         private void SetupConfig()
         {
