@@ -18,7 +18,7 @@ namespace ChaosArmor.Tests
     {
         public static readonly string Guid = typeof(RalteVexChaosArmor).GetCustomAttribute<BepInPlugin>()!.GUID;
 
-        /// <summary>Starts the plugin as BepInEx does, once per game: fresh registries and config folder.</summary>
+        /// <summary>Starts the plugin as BepInEx does once a game: on fresh registries, patches and config folder.</summary>
         public static RalteVexChaosArmor StartPlugin(string? configText = null)
         {
             Paths.ConfigPath = Directory.CreateTempSubdirectory().FullName;
