@@ -76,7 +76,7 @@ namespace BepInEx.Configuration
             }
         }
 
-        /// <summary>Takes the value already in the file, if it parses, else the default.</summary>
+        /// <summary>Takes the value already in the file, if it parses, else the default; then saves once.</summary>
         public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, ConfigDescription configDescription)
         {
             var entry = new ConfigEntry<T>(this, section, key, defaultValue, configDescription);
@@ -131,11 +131,13 @@ namespace BepInEx.Configuration
             get => value;
             set
             {
-                this.value = (T)(Description.AcceptableValues?.Clamp(value) ?? value);
+                this.value = Clamp(value);
                 if (file.SaveOnConfigSet)
                     file.Save();
             }
         }
+
+        private T Clamp(T candidate) => (T)(Description.AcceptableValues?.Clamp(candidate) ?? candidate);
 
         public override string GetSerializedValue() => Convert.ToString(value, CultureInfo.InvariantCulture);
 
@@ -143,7 +145,7 @@ namespace BepInEx.Configuration
         {
             try
             {
-                Value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                value = Clamp((T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture));
             }
             catch (Exception exception) when (exception is FormatException || exception is OverflowException) { }
         }
