@@ -470,7 +470,7 @@ namespace ChaosArmor
             LEGSEZ.m_startMessageType = MessageHud.MessageType.Center;
 
             float speeding = 1.17f;
-            LEGSEZ.ModifySpeed(ref speeding);
+            LEGSEZ.m_speedModifier = speeding - 1f;
             // The wearer's maximum carry weight rises by 32 while the leggings are worn.
             LEGSEZ.m_addMaxCarryWeight = 32;
             SE_Legs = new CustomStatusEffect(LEGSEZ, fixReference: true);

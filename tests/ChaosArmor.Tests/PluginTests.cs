@@ -88,6 +88,9 @@ namespace ChaosArmor.Tests
             Assert.Equal(("EchoEffect", "Uncanny Familiarity", 1.1f), (echo.name, echo.m_name, echo.m_healthRegenMultiplier));
             var weightless = Equip("$item_legs_pchaoslegs");
             Assert.Equal(("WeightlessEffect", "Burdenless Weight", 32f), (weightless.name, weightless.m_name, weightless.m_addMaxCarryWeight));
+            var speed = 1f;
+            weightless.ModifySpeed(ref speed);
+            Assert.Equal(1.17f, speed, 0.0001f);
         }
 
         [Fact]
