@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: only the members the plugin calls, plus the messages Unity sends
-// (Awake, Start, OnDisable). No scene, frame loop or renderer.
+// (Awake, OnEnable, Start, OnDisable). No scene, frame loop or renderer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,7 @@ namespace UnityEngine
             component.gameObject = this;
             components.Add(component);
             Send(component, "Awake");
+            Send(component, "OnEnable");
             Send(component, "Start");
             return component;
         }

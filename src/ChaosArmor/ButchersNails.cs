@@ -9,8 +9,18 @@ namespace ChaosArmor
     {
         private Humanoid wearer;
 
+        private bool started;
+
+        // Unity sends OnEnable before Start and again on each re-enable; only a re-enable looks the wearer up again.
+        public void OnEnable()
+        {
+            if (started)
+                Start();
+        }
+
         public void Start()
         {
+            started = true;
             wearer = transform.root?.gameObject?.GetComponent<Player>();
             if (wearer != null)
             {

@@ -62,8 +62,18 @@ namespace ChaosArmor
         private const string shieldName = "UndividedReactiveEmergencyShield";
         private int shieldHash;
 
+        private bool started;
+
+        // Unity sends OnEnable before Start and again on each re-enable; only a re-enable looks the wearer up again.
+        public void OnEnable()
+        {
+            if (started)
+                Start();
+        }
+
         public void Start()
         {
+            started = true;
             // Only takes effect on a player. With no player in the root, nothing is subscribed and
             // OnDamaged never runs.
             wearer = transform.root?.gameObject?.GetComponent<Player>();
@@ -123,8 +133,18 @@ namespace ChaosArmor
 
         //Dependent on maxEitr of the player. Rewards having a high eitr pool.
 
+        private bool started;
+
+        // Unity sends OnEnable before Start and again on each re-enable; only a re-enable looks the wearer up again.
+        public void OnEnable()
+        {
+            if (started)
+                Start();
+        }
+
         public void Start()
         {
+            started = true;
             wearer = transform.root?.gameObject?.GetComponent<Player>();
             if (wearer != null)
             {
@@ -207,8 +227,18 @@ namespace ChaosArmor
     {
         private Humanoid? wearer;
 
+        private bool started;
+
+        // Unity sends OnEnable before Start and again on each re-enable; only a re-enable looks the wearer up again.
+        public void OnEnable()
+        {
+            if (started)
+                Start();
+        }
+
         public void Start()
         {
+            started = true;
             wearer = transform.root?.gameObject?.GetComponent<Player>();
             if (wearer != null)
             {
@@ -267,8 +297,18 @@ namespace ChaosArmor
         public static EffectList.EffectData? dodgeData;
 
         private Player? wearer;
+        private bool started;
+
+        // Unity sends OnEnable before Start and again on each re-enable; only a re-enable looks the wearer up again.
+        public void OnEnable()
+        {
+            if (started)
+                Start();
+        }
+
         public void Start()
         {
+            started = true;
             if (!RalteVexChaosArmor.DoTheRoar || prefabStep == null)
                 return;
             
