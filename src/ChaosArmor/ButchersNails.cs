@@ -35,7 +35,7 @@ namespace ChaosArmor
             wearer = null;
         }
 
-        public void OnDamaged(float dmg, Character idfkLol)
+        public void OnDamaged(float dmg, Character attacker)
         {
             var maxHealth = wearer.GetMaxHealth();
 

@@ -94,27 +94,27 @@ namespace ChaosArmor
             wearer = null;
         }
 
-        public void OnDamaged(float dmg, Character idfkLol)
+        public void OnDamaged(float dmg, Character attacker)
         {
             // wearer is non-null here because the handler is only attached when it was found.
             float maxHp = wearer!.GetMaxHealth();
             // Low-health line: with 200 max health this is max(25, 50) = 50 health.
             float threshold = Math.Max(25f, maxHp / 4f);
-            bool bigBoyAttack = wearer.GetHealth() <= threshold;
+            bool lowHealth = wearer.GetHealth() <= threshold;
             // Hard-hit line: with 200 max health this is min(50, 100) = 50 damage.
             float reactiveThreshold = Math.Min(50f, maxHp / 2f);
             bool wimpDmg = dmg < reactiveThreshold;
             SEMan? seman = wearer.GetSEMan();
             // Small hits do nothing unless health is low and this shield is not already up. A hard
             // hit always re-adds it.
-            if (wimpDmg && (!bigBoyAttack || seman.HaveStatusEffect(shieldHash)))
+            if (wimpDmg && (!lowHealth || seman.HaveStatusEffect(shieldHash)))
                 return;
             
             SE_Shield shield = ScriptableObject.CreateInstance<SE_Shield>();
             shield.name = shieldName;
             shield.m_nameHash = shieldHash;
             // 10 s for the low-health case and 25 s for a hard hit. Both absorb 25.
-            shield.m_ttl = wimpDmg && bigBoyAttack ? 10f : 25f;
+            shield.m_ttl = wimpDmg && lowHealth ? 10f : 25f;
             shield.m_absorbDamage = 25f;
             RalteVexChaosArmor.AttachShieldFx(shield);
             seman.AddStatusEffect(shield);
@@ -160,14 +160,14 @@ namespace ChaosArmor
             wearer = null;
         }
 
-        public void OnDamaged(float dmg, Character idfkLol)
+        public void OnDamaged(float dmg, Character attacker)
         {
             bool haveEitr = wearer!.HaveEitr();
             float maxHp = wearer.GetMaxHealth();
             float threshold = Math.Max(25f, maxHp / 4f);
-            // This is the current eitr amount, not a fraction: 50% of 200 max gives 100.
-            float eitrPercent = haveEitr ? wearer.GetEitrPercentage() * wearer.GetMaxEitr() : 0f;
-            bool bigBoyAttack = wearer.GetHealth() <= threshold;
+            // 50% of 200 max eitr gives 100.
+            float currentEitr = haveEitr ? wearer.GetEitrPercentage() * wearer.GetMaxEitr() : 0f;
+            bool lowHealth = wearer.GetHealth() <= threshold;
             // Fixed 10-damage line, unlike the health-scaled line on the other shield.
             bool wimpDmg = dmg < 10;
             
@@ -175,7 +175,7 @@ namespace ChaosArmor
             
             //If stones are too small - don't apply the effect
             if (wimpDmg && 
-                (!bigBoyAttack || seman.HaveStatusEffect(shieldHash)))
+                (!lowHealth || seman.HaveStatusEffect(shieldHash)))
                 return;
 
             SE_Shield shield = ScriptableObject.CreateInstance<SE_Shield>();
@@ -183,12 +183,12 @@ namespace ChaosArmor
             shield.m_nameHash = shieldHash;
             // With 100 eitr the normal case gives 20 + 35 = 55 s. The low-health small-hit case
             // gives only 5 s.
-            shield.m_ttl = wimpDmg && bigBoyAttack ? 5f : 20f + .35f * eitrPercent;
+            shield.m_ttl = wimpDmg && lowHealth ? 5f : 20f + .35f * currentEitr;
             shield.m_levelUpSkillOnBreak = Skills.SkillType.BloodMagic;
             shield.m_levelUpSkillFactor = .5f;
             shield.m_absorbDamagePerSkillLevel = 1f;
             // With 100 eitr this gives 105 absorb before the hit-size bonus.
-            shield.m_absorbDamage = wimpDmg && bigBoyAttack ? 5f : 5f + eitrPercent;
+            shield.m_absorbDamage = wimpDmg && lowHealth ? 5f : 5f + currentEitr;
             
             RalteVexChaosArmor.AttachShieldFx(shield);
             
@@ -253,7 +253,7 @@ namespace ChaosArmor
             wearer = null;
         }
 
-        public void OnDamaged(float dmg, Character idfkLol)
+        public void OnDamaged(float dmg, Character attacker)
         {
             bool haveEitr = wearer!.HaveEitr();
             float maxEitr = wearer.GetMaxEitr();
