@@ -93,7 +93,7 @@ namespace ChaosArmor
             StatusEffectHelmet();
             StatusEffectLegs();
             AddChest();
-            Addlegs();
+            AddLegs();
             AddHelmet();
             AddSpookyLore();
 
@@ -314,13 +314,12 @@ namespace ChaosArmor
                 }
             });
            
-            var data = chest.ItemDrop;
             // Setting the equip effect makes the game apply the status effect while the piece is
             // worn and remove it when taken off.
-            data.m_itemData.m_shared.m_equipStatusEffect = SE_Chest.StatusEffect;
+            chest.ItemDrop.m_itemData.m_shared.m_equipStatusEffect = SE_Chest.StatusEffect;
             ItemManager.Instance.AddItem(chest);
         }
-        private void Addlegs()
+        private void AddLegs()
         {
             var leg = assetBundle.LoadAsset<GameObject>("ChaosPlateLegs");
 
@@ -355,8 +354,7 @@ namespace ChaosArmor
                       }
                 }
             });
-            var data = legs.ItemDrop;
-            data.m_itemData.m_shared.m_equipStatusEffect = SE_Legs.StatusEffect;
+            legs.ItemDrop.m_itemData.m_shared.m_equipStatusEffect = SE_Legs.StatusEffect;
             ItemManager.Instance.AddItem(legs);
         }
         private void AddHelmet()
@@ -402,8 +400,7 @@ namespace ChaosArmor
                         }
                 }
             });
-            var data = helmet.ItemDrop;
-            data.m_itemData.m_shared.m_equipStatusEffect = SE_Head.StatusEffect;
+            helmet.ItemDrop.m_itemData.m_shared.m_equipStatusEffect = SE_Head.StatusEffect;
             ItemManager.Instance.AddItem(helmet);
         }
         /// <summary>
@@ -429,51 +426,51 @@ namespace ChaosArmor
         /// </summary>
         private void StatusEffectChest()
         {
-            SE_Stats SHAZE = ScriptableObject.CreateInstance<SE_Stats>();
-            SHAZE.name = "HazeEffect";
-            SHAZE.m_name = "Hazy Nostalgia";
-            SHAZE.m_tooltip = "0.5 Stamina Regen, -0.5 Jump and Run Stamina Use";
-            SHAZE.m_startMessage = "The eight-spoked star clasped over the breastplate evokes a hazy, blood-addled nostalgia";
-            SHAZE.m_startMessageType = MessageHud.MessageType.Center;
+            SE_Stats haze = ScriptableObject.CreateInstance<SE_Stats>();
+            haze.name = "HazeEffect";
+            haze.m_name = "Hazy Nostalgia";
+            haze.m_tooltip = "0.5 Stamina Regen, -0.5 Jump and Run Stamina Use";
+            haze.m_startMessage = "The eight-spoked star clasped over the breastplate evokes a hazy, blood-addled nostalgia";
+            haze.m_startMessageType = MessageHud.MessageType.Center;
 
             // Multipliers are relative to 1. Here 1.05 gives 5% faster stamina regeneration, and
             // 0.95 makes jumping and running use 5% less stamina.
-            SHAZE.m_staminaRegenMultiplier = 1.05f;
-            SHAZE.m_jumpStaminaUseModifier = 0.95f;
-            SHAZE.m_runStaminaDrainModifier = 0.95f;
+            haze.m_staminaRegenMultiplier = 1.05f;
+            haze.m_jumpStaminaUseModifier = 0.95f;
+            haze.m_runStaminaDrainModifier = 0.95f;
             // Wrapping the effect and registering it with ItemManager adds it to the game's status
             // effect list, so the items can reference it.
-            SE_Chest = new CustomStatusEffect(SHAZE, fixReference: true);
+            SE_Chest = new CustomStatusEffect(haze, fixReference: true);
             ItemManager.Instance.AddStatusEffect(SE_Chest);
         }
         private void StatusEffectHelmet()
         {
-            SE_Stats HEADEZ = ScriptableObject.CreateInstance<SE_Stats>();
-            HEADEZ.name = "EchoEffect";
-            HEADEZ.m_name = "Uncanny Familiarity";
-            HEADEZ.m_tooltip = "+10% Health Regen";
-            HEADEZ.m_startMessage = "An uncanny air of familiarity echoes within the helm's confines";
-            HEADEZ.m_startMessageType = MessageHud.MessageType.Center;
+            SE_Stats echo = ScriptableObject.CreateInstance<SE_Stats>();
+            echo.name = "EchoEffect";
+            echo.m_name = "Uncanny Familiarity";
+            echo.m_tooltip = "+10% Health Regen";
+            echo.m_startMessage = "An uncanny air of familiarity echoes within the helm's confines";
+            echo.m_startMessageType = MessageHud.MessageType.Center;
 
             // A multiplier of 1.1 gives 10% faster health regeneration.
-            HEADEZ.m_healthRegenMultiplier = 1.1f;
-            SE_Head = new CustomStatusEffect(HEADEZ, fixReference: true);
+            echo.m_healthRegenMultiplier = 1.1f;
+            SE_Head = new CustomStatusEffect(echo, fixReference: true);
             ItemManager.Instance.AddStatusEffect(SE_Head);
         }
         private void StatusEffectLegs()
         {
-            SE_Stats LEGSEZ = ScriptableObject.CreateInstance<SE_Stats>();
-            LEGSEZ.name = "WeightlessEffect";
-            LEGSEZ.m_name = "Burdenless Weight";
-            LEGSEZ.m_tooltip = "Negates weight and speed penalties of Uncanny plate armor set";
-            LEGSEZ.m_startMessage = "The weight of scarred armor plate eases off your shoulders";
-            LEGSEZ.m_startMessageType = MessageHud.MessageType.Center;
+            SE_Stats weightless = ScriptableObject.CreateInstance<SE_Stats>();
+            weightless.name = "WeightlessEffect";
+            weightless.m_name = "Burdenless Weight";
+            weightless.m_tooltip = "Negates weight and speed penalties of Uncanny plate armor set";
+            weightless.m_startMessage = "The weight of scarred armor plate eases off your shoulders";
+            weightless.m_startMessageType = MessageHud.MessageType.Center;
 
-            float speeding = 1.17f;
-            LEGSEZ.m_speedModifier = speeding - 1f;
+            // 17% faster movement while the leggings are worn.
+            weightless.m_speedModifier = 0.17f;
             // The wearer's maximum carry weight rises by 32 while the leggings are worn.
-            LEGSEZ.m_addMaxCarryWeight = 32;
-            SE_Legs = new CustomStatusEffect(LEGSEZ, fixReference: true);
+            weightless.m_addMaxCarryWeight = 32;
+            SE_Legs = new CustomStatusEffect(weightless, fixReference: true);
             ItemManager.Instance.AddStatusEffect(SE_Legs);
         }
     }
