@@ -30,8 +30,8 @@ namespace ChaosArmor
         /// </summary>
         public static readonly int T1Hash = -1, T2Hash = -1, T3Hash = -1, T4Hash = -1, T5UHash = -1;
         public static readonly int T5Hash = "ChaosPlateArmorBody".GetStableHashCode();
-        public static readonly HashSet<int> clankyPrefabNames = new() { T5Hash, "ChaosPlateLegs".GetStableHashCode() };
-        public static bool DoTheRoar = true;
+        public static readonly HashSet<int> clankyPrefabHashes = new() { T5Hash, "ChaosPlateLegs".GetStableHashCode() };
+        public static bool PlayClankSounds = true;
         private static GameObject? shieldFx;
 
         public AssetBundle assetBundle;

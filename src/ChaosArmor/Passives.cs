@@ -309,7 +309,7 @@ namespace ChaosArmor
         public void Start()
         {
             started = true;
-            if (!RalteVexChaosArmor.DoTheRoar || prefabStep == null)
+            if (!RalteVexChaosArmor.PlayClankSounds || prefabStep == null)
                 return;
             
             wearer = transform.root?.gameObject?.GetComponent<Player>();
@@ -319,14 +319,14 @@ namespace ChaosArmor
         
         public void OnDisable()
         {
-            if (!RalteVexChaosArmor.DoTheRoar || prefabStep == null)
+            if (!RalteVexChaosArmor.PlayClankSounds || prefabStep == null)
                 return;
             
             // Keeps the sounds while another clanky chest or leg item is still worn. A missing
             // visual equipment maps to -1.
             if (wearer != null &&
-                !RalteVexChaosArmor.clankyPrefabNames.Contains(wearer.m_visEquipment?.m_currentChestItemHash ?? -1) &&
-                !RalteVexChaosArmor.clankyPrefabNames.Contains(wearer.m_visEquipment?.m_currentLegItemHash ?? -1))
+                !RalteVexChaosArmor.clankyPrefabHashes.Contains(wearer.m_visEquipment?.m_currentChestItemHash ?? -1) &&
+                !RalteVexChaosArmor.clankyPrefabHashes.Contains(wearer.m_visEquipment?.m_currentLegItemHash ?? -1))
                 UnclankPlayer(wearer);
             
             wearer = null;
