@@ -4,8 +4,6 @@ using System.Linq;
 using JetBrains.Annotations;
 using HarmonyLib;
 using UnityEngine;
-using BepInEx;
-using ChaosArmor;
 
 namespace ChaosArmor
 {
